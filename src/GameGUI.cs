@@ -2,18 +2,6 @@ using UnityEngine;
 using System;
 using ChartboostSDK;
 
-public class RestartArgs : EventArgs
-{
-	public RestartArgs(RestartVer ver, RestartParams param)
-	{
-		Ver = ver;
-		Param = param;
-	}
-
-	public RestartVer Ver;
-	public RestartParams Param;
-}
-
 public class GameGUI : MonoBehaviour
 {
 	public bool InterstitialShow;
@@ -69,9 +57,7 @@ public class GameGUI : MonoBehaviour
 		Splash = GameObject.Find("GUI/Splash");
 		Game = GameObject.Find("Game");
 		Score = GameObject.Find("GUI/Score_bg");
-		// The path ends with a slash, so it must match how GameObject.Find handles it for this
-		// object to be found.
-		HighScore = GameObject.Find("GUI/High_Score/");
+		HighScore = GameObject.Find("GUI/High_Score");
 		RestartConfirm = GameObject.Find("GUI/Restart_confirm");
 		GameVersion = GameObject.Find("GUI/Version");
 		ScoreText = Score.transform.Find("Score_text").GetComponent<TextMesh>();
