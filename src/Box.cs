@@ -62,9 +62,10 @@ public class Box : MonoBehaviour {
 
     void OnFall(object sender, EventArgs eventArgs)
     {
-        // Landing again on the marker position (-1, -1) is ignored.
+        // A landing is handled once: a crate resting where it last landed is ignored.
         if (_tempPosition.Equals(Move.CurrentPosition))
             return;
+        _tempPosition = Move.CurrentPosition;
 
         // The first landing releases the spawn column so the hook may drop into it again.
         if (!IsFall && SpawnPos != -1)

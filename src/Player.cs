@@ -248,14 +248,17 @@ public class Player : MonoBehaviour
         if (!this.Move.IsCanNextMove(this.Move.GetPosition(MoveDirection.Up), MoveDirection.Up))
         {
             Matrix position = this.Move.GetPosition(this.Move.GetPosition(MoveDirection.Up), MoveDirection.Up);
-            // box is only set from the grid when the cell is in range and taken. A cell outside
-            // the grid also fails the check, and then box is null.
+            // A cell outside the grid also fails the check; it holds no crate, so box is null
+            // and the jump is decided as under a free cell.
             Box box = Boxes.GetBox(position);
-            float y = box.transform.position.y;
-            float num = base.transform.position.y + 0.32f;
-            if (y - num < 0.063999996f)
+            if (box != null)
             {
-                flag = false;
+                float y = box.transform.position.y;
+                float num = base.transform.position.y + 0.32f;
+                if (y - num < 0.063999996f)
+                {
+                    flag = false;
+                }
             }
         }
         if (this.Move.IsCanNextMove(MoveDirection.Up) && flag && this.Move.Moving == MoveDirection.None)
