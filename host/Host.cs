@@ -9,7 +9,6 @@ using UnityEngine;
 
 public static class Host
 {
-    private static readonly string[] Panels = { "Game", "GUI/Clock", "GUI/Buttons", "GUI/Splash", "GUI/Score_bg", "GUI/High_Score", "GUI/Restart_confirm", "GUI/Version" };
     private static readonly string[] Clips = { "Up", "Down", "ExploiveCrates", "PushCrate", "PushCrate_slow_70", "Death" };
     private static Dictionary<string, GameObject> _panels;
     private static Dictionary<string, GameObject> _buttons;
@@ -64,22 +63,22 @@ public static class Host
         }
 
         var gui = Make("GUI", null, 0, 0);
+        _panels = new Dictionary<string, GameObject> { ["Game"] = game };
         _buttons = new Dictionary<string, GameObject>();
         var parents = new[] { "Buttons", "Buttons", "Buttons", "Buttons", "Buttons", "Buttons", "Buttons", "Splash", "Splash", "Restart_confirm", "Restart_confirm" };
         var names = new[] { "up", "left", "right", "up_left", "up_right", "pause", "restart", "ver_original", "ver_fast", "restart_ok", "restart_cancel" };
         foreach (var name in new[] { "Clock", "Buttons", "Splash", "Score_bg", "High_Score", "Restart_confirm", "Version" })
-            Make(name, gui, 0, 0);
-        Make("Score_text", gui.transform.Find("Score_bg").gameObject, 0, 0).AddComponent<TextMesh>();
-        Make("SCORE", gui.transform.Find("High_Score").gameObject, 0, 0).AddComponent<TextMesh>();
+            _panels[name] = Make(name, gui, 0, 0);
+        Make("Score_text", _panels["Score_bg"], 0, 0).AddComponent<TextMesh>();
+        Make("SCORE", _panels["High_Score"], 0, 0).AddComponent<TextMesh>();
         for (int i = 0; i < names.Length; i++)
         {
-            var button = Make(names[i], gui.transform.Find(parents[i]).gameObject, i * 0.3f - 0.6f, -0.6f);
+            var button = Make(names[i], _panels[parents[i]], i * 0.3f - 0.6f, -0.6f);
             button.AddComponent<SpriteRenderer>();
             button.AddComponent<SpriteButton>().IsRepeat = names[i] == "left" || names[i] == "right";
             button.AddComponent<BoxCollider>().size = new Vector3(0.25f, 0.25f, 0.25f);
             _buttons[names[i]] = button;
         }
-        _panels = Panels.ToDictionary(p => p.Split('/').Last(), GameObject.Find);
 
         // Made last, so that the Game's scripts start before GameGUI.Start hides the Game.
         var camera = Make("Main Camera", null, 0.88f, 0.5f);
@@ -138,10 +137,10 @@ public static class Host
     private static void Press(GameObject button, int frames)
     {
         bool shown = button.activeInHierarchy;
-        if (!shown)
-            Console.WriteLine("tap hits nothing: " + button.name + " is not shown");
         if (shown)
             button.SendMessage("OnMouseDown");
+        else
+            Console.WriteLine("tap hits nothing: " + button.name + " is not shown");
         Frames(frames);
         if (shown)
             button.SendMessage("OnMouseUp");
