@@ -212,7 +212,7 @@ public class Player : MonoBehaviour
                     box2.IsFall = false;
                 }
             }
-            else if (!this.AnimationNameEquals("Push_" + direction))
+            else if (!this.AnimationNameEquals("Walk_" + direction))
             {
                 this._animator.Play("Walk_" + direction);
             }

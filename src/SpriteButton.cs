@@ -72,7 +72,7 @@ public class SpriteButton : MonoBehaviour
         {
             this._sprite.sprite = this.OnNormal;
         }
-        else
+        if (this.OnActive == null)
         {
             base.transform.localScale += new Vector3(0.1f, 0.1f, 0.1f);
         }

@@ -106,6 +106,11 @@ public class MenuTests
         left.SendMessage("OnMouseUp");
         Assert.Equal(1f, left.transform.localScale.x, 4);
         Assert.Equal(new Matrix(1, 0), gui.Player.Move.CurrentPosition);
+        // With a normal sprite but no active one it shrinks on press all the same.
+        var pause = GameObject.Find("pause");
+        pause.GetComponent<SpriteButton>().OnNormal = new Sprite();
+        Play.Run("pause", "pause");
+        Assert.Equal(1f, pause.transform.localScale.x, 4);
         Play.Run("hold up 40");
         Assert.Equal(MoveDirection.Up, gui.Player.Move.Moving);
     }
