@@ -34,7 +34,7 @@ public class Box : MonoBehaviour {
         {
             if (transform.position.y <= Player.transform.position.y + 0.32f)
             {
-                if (transform.position.y >=  Player.transform.position.y + 0.16f)
+                if (transform.position.y >=  Player.transform.position.y + Global.Step)
                 {
                     if (!Player.IsDead)
                     {
@@ -50,7 +50,7 @@ public class Box : MonoBehaviour {
 							// In fast mode the end delay is shortened by the same 4.5 factor used
 							// for animation speed, so 1 / 4.5 is about 0.22 seconds.
 							if (Global.Ver == RestartVer.Fast)
-                            	BWInvoke = new BWTimer(EndMatch, 1f / 4.5f);
+                            	BWInvoke = new BWTimer(EndMatch, 1f / Global.ANIMATIONSPEED_FAST);
 						 	else
 						 		BWInvoke = new BWTimer(EndMatch, 1f);
                         }
@@ -133,11 +133,11 @@ public class Box : MonoBehaviour {
         var animator = ex.GetComponent<Animator>();
 	    if (Global.Ver == RestartVer.Fast)
 	    {
-		    animator.speed *= 4.5f;
+		    animator.speed *= Global.ANIMATIONSPEED_FAST;
 	    }
 	    else
 	    {
-		    animator.speed = 1;
+		    animator.speed = Global.ANIMATIONSPEED_ORIGINAL;
 	    }
 	    
         Handheld.Vibrate();

@@ -67,14 +67,14 @@ public class Boxes : MonoBehaviour {
                 Gizmos.color = Color.green;
                 if (Matrix[y, x] != null)
                 {
-                    Gizmos.DrawWireCube(new Vector3(y * 0.16f, x * 0.16f), new Vector3(0.16f, 0.16f));   
+                    Gizmos.DrawWireCube(new Vector3(y * Global.Step, x * Global.Step), new Vector3(Global.Step, Global.Step));   
                 }
             }
         }
 	    foreach (var i in FreeBoxes)
 	    {
             Gizmos.color = Color.red;
-            Gizmos.DrawSphere(new Vector3(i * 0.16f, 0), 0.07f);
+            Gizmos.DrawSphere(new Vector3(i * Global.Step, 0), 0.07f);
 	    }
 
 	    if (_gui != null && _gui.Hook1 != null && _gui.Hook1.AllColumns != null)
@@ -82,7 +82,7 @@ public class Boxes : MonoBehaviour {
 		    foreach (var i in _gui.Hook1.AllColumns)
 		    {
 			    Gizmos.color = Color.blue;
-			    Gizmos.DrawWireCube(new Vector3(i * 0.16f, 0), new Vector3(0.16f, 0.16f));   
+			    Gizmos.DrawWireCube(new Vector3(i * Global.Step, 0), new Vector3(Global.Step, Global.Step));   
 		    }
 	    }
     }

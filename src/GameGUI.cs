@@ -104,10 +104,10 @@ public class GameGUI : MonoBehaviour
 			switch (Global.Ver)
 			{
 		    case RestartVer.Fast:
-		        Time.timeScale = 0.15f;
+		        Time.timeScale = Global.GAMESPEED_FAST;
 		        break;
 		    case RestartVer.Original:
-		        Time.timeScale = 1f;
+		        Time.timeScale = Global.GAMESPEED_ORIGINAL;
 		        break;
 			}
 		}
@@ -132,14 +132,14 @@ public class GameGUI : MonoBehaviour
 		switch (e.Ver)
 		{
 		    case RestartVer.Original:
-			    GameSpeed = 1;
-			    Player._animator.speed = 1;
+			    GameSpeed = Global.GAMESPEED_ORIGINAL;
+			    Player._animator.speed = Global.ANIMATIONSPEED_ORIGINAL;
 		        break;
 		    // Fast mode runs the world at a lower timeScale while the player animation runs 4.5
 		    // times faster.
 		    case RestartVer.Fast:
-				GameSpeed = 0.15f;
-			    Player._animator.speed = 4.5f;
+				GameSpeed = Global.GAMESPEED_FAST;
+			    Player._animator.speed = Global.ANIMATIONSPEED_FAST;
 		        break;
 		}
 		switch (e.Param)

@@ -76,12 +76,12 @@ public class Hook : MonoBehaviour
             // In Fast mode the wait is divided by 6.75, so a 3 second wait becomes about 0.44
             // seconds, and the animator runs at 4.5 times speed.
             this._bwTimerInvoke = new BWTimer(_startMatch, seconds / 6.75f);
-            this._animator.speed = 4.5f;
+            this._animator.speed = Global.ANIMATIONSPEED_FAST;
         }
         else
         {
             this._bwTimerInvoke = new BWTimer(_startMatch, seconds);
-            this._animator.speed = 1f;
+            this._animator.speed = Global.ANIMATIONSPEED_ORIGINAL;
         }
     }
 
@@ -163,7 +163,7 @@ public class Hook : MonoBehaviour
     {
         this.IsFreeBox = true;
         this._animator.Play("FreeBox");
-        this.InstantiateBox.transform.position = new Vector2(this.FreeBoxPos.x * 0.16f, this.InstantiateBox.transform.position.y);
+        this.InstantiateBox.transform.position = new Vector2(this.FreeBoxPos.x * Global.Step, this.InstantiateBox.transform.position.y);
         this.InstantiateBox.transform.parent = this.Player.Game.transform;
         this.MoveScript.StartGravity();
     }
@@ -176,12 +176,12 @@ public class Hook : MonoBehaviour
         }
         if (Global.Ver == RestartVer.Original)
         {
-            base.transform.position = Vector2.MoveTowards(base.transform.position, this.EndPoint, Time.deltaTime * 2.5f);
+            base.transform.position = Vector2.MoveTowards(base.transform.position, this.EndPoint, Time.deltaTime * Global.StepHookSpeed);
         }
         else
         {
             // Fast mode moves the hook 1.5 times faster, at 3.75 units per second.
-            base.transform.position = Vector2.MoveTowards(base.transform.position, this.EndPoint, Time.deltaTime * 2.5f * 1.5f);
+            base.transform.position = Vector2.MoveTowards(base.transform.position, this.EndPoint, Time.deltaTime * Global.StepHookSpeed * 1.5f);
         }
         switch (Direction)
         {
@@ -193,7 +193,7 @@ public class Hook : MonoBehaviour
                     }
                     // The IsFreeBox check makes the crate drop only once for each pass of the
                     // hook.
-                    if (this.InstantiateBox != null && this.InstantiateBox.transform.position.x >= this.FreeBoxPos.x * 0.16f && !this.IsFreeBox)
+                    if (this.InstantiateBox != null && this.InstantiateBox.transform.position.x >= this.FreeBoxPos.x * Global.Step && !this.IsFreeBox)
                     {
                         this.FreeBox();
                     }
@@ -205,7 +205,7 @@ public class Hook : MonoBehaviour
                     {
                         this.EndMatch();
                     }
-                    if (this.InstantiateBox != null && this.InstantiateBox.transform.position.x <= this.FreeBoxPos.x * 0.16f && !this.IsFreeBox)
+                    if (this.InstantiateBox != null && this.InstantiateBox.transform.position.x <= this.FreeBoxPos.x * Global.Step && !this.IsFreeBox)
                     {
                         this.FreeBox();
                     }

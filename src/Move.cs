@@ -64,17 +64,16 @@ public class Move : MonoBehaviour
     public void CalcMove()
     {
         this._tempPosition = base.transform.position;
-        Vector2 vector = new Vector2((float)this._nextPosition.x * 0.16f, (float)this._nextPosition.y * 0.16f);
-        // A value of 0 here means MoveDirection.None.
-        if (this.Moving != 0)
+        Vector2 vector = new Vector2((float)this._nextPosition.x * Global.Step, (float)this._nextPosition.y * Global.Step);
+        if (this.Moving != MoveDirection.None)
         {
-            base.transform.position = Vector2.MoveTowards(this._tempPosition, vector, Time.deltaTime * 2f);
+            base.transform.position = Vector2.MoveTowards(this._tempPosition, vector, Time.deltaTime * Global.StepPlayerSpeed);
         }
         // The position is read before this frame's step, so the arrival is noticed one tick after
         // the object actually gets there.
         if (this._tempPosition == vector)
         {
-            if (this.Moving != 0)
+            if (this.Moving != MoveDirection.None)
             {
                 this.EndMove(this.Moving);
             }

@@ -1,5 +1,5 @@
 /// <summary>
-/// None must stay 0, because code elsewhere compares Moving against 0.
+/// The way an object moves by one cell; None while it stands still.
 /// </summary>
 public enum MoveDirection
 {

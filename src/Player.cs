@@ -109,7 +109,7 @@ public class Player : MonoBehaviour
 
     private void SpawnCube(Matrix pos, GameObject prefab)
     {
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector2((float)pos.x * 0.16f, (float)pos.y * 0.16f), default(Quaternion));
+        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector2((float)pos.x * Global.Step, (float)pos.y * Global.Step), default(Quaternion));
         gameObject.transform.parent = this.Game.transform;
         Box box = gameObject.AddComponent<Box>();
         box.Move = gameObject.AddComponent<Move>();
@@ -169,7 +169,7 @@ public class Player : MonoBehaviour
             this.CurrentLook = direction;
             this.MoveAfter = direction;
         }
-        if (this.Move.Moving != 0)
+        if (this.Move.Moving != MoveDirection.None)
         {
             return;
         }
