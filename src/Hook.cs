@@ -49,9 +49,9 @@ public class Hook : MonoBehaviour
         GameObject[] array = GameObject.FindGameObjectsWithTag("HookPoint");
         for (int i = 0; i <= array.Length - 1; i++)
         {
-            this.HookPoints[i] = (Vector2)array[i].transform.position;
+            this.HookPoints[i] = array[i].transform.position;
         }
-        this.CratePoint = (Vector2)base.transform.Find("CratePoint").localPosition;
+        this.CratePoint = base.transform.Find("CratePoint").localPosition;
         this.BoxPrefab = Resources.Load<GameObject>("box");
         this._animator = base.GetComponent<Animator>();
         this.StartMatch(this.StartTime);
@@ -118,7 +118,7 @@ public class Hook : MonoBehaviour
         randomFree = ((this.AllColumns.Count != 0) ? this.AllColumns[UnityEngine.Random.Range(0, this.AllColumns.Count)] : UnityEngine.Random.Range(0, 12));
         // Columns that already have a crate falling toward them are avoided when possible, so two
         // crates rarely aim at the same stack.
-        if (Boxes.FreeBoxes.Exists((int n) => n == randomFree))
+        if (Boxes.FreeBoxes.Exists(n => n == randomFree))
         {
             List<int> list = this.AllColumns.Except(Boxes.FreeBoxes).ToList();
             randomFree = ((list.Count != 0) ? list[UnityEngine.Random.Range(0, list.Count)] : UnityEngine.Random.Range(0, 12));

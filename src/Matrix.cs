@@ -27,7 +27,7 @@ public struct Matrix
 
     public Vector2 ToVector2()
     {
-        return new Vector2((float)this.x * Global.Step, (float)this.y * Global.Step);
+        return new Vector2(this.x * Global.Step, this.y * Global.Step);
     }
 
     public override string ToString()

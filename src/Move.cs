@@ -64,7 +64,7 @@ public class Move : MonoBehaviour
     public void CalcMove()
     {
         this._tempPosition = base.transform.position;
-        Vector2 vector = new Vector2((float)this._nextPosition.x * Global.Step, (float)this._nextPosition.y * Global.Step);
+        Vector2 vector = new Vector2(this._nextPosition.x * Global.Step, this._nextPosition.y * Global.Step);
         if (this.Moving != MoveDirection.None)
         {
             base.transform.position = Vector2.MoveTowards(this._tempPosition, vector, Time.deltaTime * Global.StepPlayerSpeed);

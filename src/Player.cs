@@ -109,7 +109,7 @@ public class Player : MonoBehaviour
 
     private void SpawnCube(Matrix pos, GameObject prefab)
     {
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector2((float)pos.x * Global.Step, (float)pos.y * Global.Step), default(Quaternion));
+        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector2(pos.x * Global.Step, pos.y * Global.Step), default(Quaternion));
         gameObject.transform.parent = this.Game.transform;
         Box box = gameObject.AddComponent<Box>();
         box.Move = gameObject.AddComponent<Move>();

@@ -80,10 +80,9 @@ public class SpriteButton : MonoBehaviour
 
     private void Click()
     {
-        string text = base.name;
         // Names that match no case are ignored. The ver_ buttons restart at once with the chosen
         // speed, while the other restart buttons keep the current speed.
-        switch (text)
+        switch (base.name)
         {
             case "up":
                 this._gui.OnClickUp(this, EventArgs.Empty);
