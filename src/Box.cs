@@ -129,8 +129,8 @@ public class Box : MonoBehaviour {
 
         // The crate is destroyed after the effect is spawned and before the score is added, so the
         // effect uses this transform while it still exists.
-        var ex = Instantiate(Resources.Load<GameObject>("box_destroy"), transform.position, transform.rotation) as GameObject;
-        var animator = ex.GetComponent<Animator>();
+        var explosion = Instantiate(Resources.Load<GameObject>("box_destroy"), transform.position, transform.rotation) as GameObject;
+        var animator = explosion.GetComponent<Animator>();
 	    if (Global.Ver == RestartVer.Fast)
 	    {
 		    animator.speed *= Global.ANIMATIONSPEED_FAST;

@@ -7,12 +7,12 @@ public class CameraSetup : MonoBehaviour {
 	void Start () {
 		// Visible height needed so the frustum spans FWidth units across at this aspect ratio,
 		// e.g. 9 / 1080 * 1920 = 16.
-		var halfWidth = FWidth / Screen.width * Screen.height;
+		var distance = FWidth / Screen.width * Screen.height;
 		// Distance at which that height fills the vertical field of view; the camera is placed
 		// this far back on z.
-		halfWidth = halfWidth / (2.0f * Mathf.Tan(0.5f * Camera.main.fieldOfView * Mathf.Deg2Rad));
-		var ha = Camera.main.transform.position;
-		ha.z = -halfWidth;
-		transform.position = ha;
+		distance = distance / (2.0f * Mathf.Tan(0.5f * Camera.main.fieldOfView * Mathf.Deg2Rad));
+		var position = Camera.main.transform.position;
+		position.z = -distance;
+		transform.position = position;
 	}
 }

@@ -46,10 +46,10 @@ public class Hook : MonoBehaviour
     private void Start()
     {
         this.Player = GameObject.Find("Player").GetComponent<Player>();
-        GameObject[] array = GameObject.FindGameObjectsWithTag("HookPoint");
-        for (int i = 0; i <= array.Length - 1; i++)
+        GameObject[] hookPoints = GameObject.FindGameObjectsWithTag("HookPoint");
+        for (int i = 0; i <= hookPoints.Length - 1; i++)
         {
-            this.HookPoints[i] = array[i].transform.position;
+            this.HookPoints[i] = hookPoints[i].transform.position;
         }
         this.CratePoint = base.transform.Find("CratePoint").localPosition;
         this.BoxPrefab = Resources.Load<GameObject>("box");
@@ -62,9 +62,9 @@ public class Hook : MonoBehaviour
         this.Move = false;
         // Range(0, 2) gives 0 or 1, and EndPoint takes the other of the two points, so the crane
         // crosses the whole screen.
-        int num = UnityEngine.Random.Range(0, 2);
-        this.StartPoint = this.HookPoints[num];
-        this.EndPoint = this.HookPoints[this.HookPoints.Length - 1 - num];
+        int startIndex = UnityEngine.Random.Range(0, 2);
+        this.StartPoint = this.HookPoints[startIndex];
+        this.EndPoint = this.HookPoints[this.HookPoints.Length - 1 - startIndex];
         this.Direction = ((this.StartPoint.x > this.EndPoint.x) ? MoveDirection.Left : MoveDirection.Right);
         base.transform.position = this.StartPoint;
     }
@@ -97,19 +97,19 @@ public class Hook : MonoBehaviour
         this.InstantiateBox.transform.localPosition = this.CratePoint;
         int randomFree = UnityEngine.Random.Range(0, 12);
         this.AllColumns = new List<int>();
-        // A column counts as open when it is empty (num stays 0) or holds fewer than four crates
-        // (num is the stack height minus one and stays below 4).
+        // A column counts as open when it is empty (topRow stays 0) or holds at most four crates
+        // (topRow is the stack height minus one and stays below 4).
         for (int i = 0; i < Boxes.Matrix.GetLength(0); i++)
         {
-            int num = -1;
+            int topRow = -1;
             for (int j = 0; j < Boxes.Matrix.GetLength(1); j++)
             {
                 if (Boxes.Matrix[i, j] == null && j == 0 || Boxes.Matrix[i, j] != null)
                 {
-                    num++;
+                    topRow++;
                 }
             }
-            if (num < 4 && num != -1)
+            if (topRow < 4 && topRow != -1)
             {
                 this.AllColumns.Add(i);
             }
@@ -120,8 +120,8 @@ public class Hook : MonoBehaviour
         // crates rarely aim at the same stack.
         if (Boxes.FreeBoxes.Exists(n => n == randomFree))
         {
-            List<int> list = this.AllColumns.Except(Boxes.FreeBoxes).ToList();
-            randomFree = ((list.Count != 0) ? list[UnityEngine.Random.Range(0, list.Count)] : UnityEngine.Random.Range(0, 12));
+            List<int> unaimedColumns = this.AllColumns.Except(Boxes.FreeBoxes).ToList();
+            randomFree = ((unaimedColumns.Count != 0) ? unaimedColumns[UnityEngine.Random.Range(0, unaimedColumns.Count)] : UnityEngine.Random.Range(0, 12));
         }
         // Row 6 is where the falling crate enters the grid, and it is reserved there at once
         // through SetPosition.

@@ -17,8 +17,7 @@ public struct Matrix
     }
 
     /// <summary>
-    /// Gives (0, 0), which is also what GetPosition returns for None or Down-less unknown
-    /// directions.
+    /// Gives (0, 0), which is also what GetPosition returns for None.
     /// </summary>
     public static Matrix zero
     {

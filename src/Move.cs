@@ -64,14 +64,14 @@ public class Move : MonoBehaviour
     public void CalcMove()
     {
         this._tempPosition = base.transform.position;
-        Vector2 vector = new Vector2(this._nextPosition.x * Global.Step, this._nextPosition.y * Global.Step);
+        Vector2 target = new Vector2(this._nextPosition.x * Global.Step, this._nextPosition.y * Global.Step);
         if (this.Moving != MoveDirection.None)
         {
-            base.transform.position = Vector2.MoveTowards(this._tempPosition, vector, Time.deltaTime * Global.StepPlayerSpeed);
+            base.transform.position = Vector2.MoveTowards(this._tempPosition, target, Time.deltaTime * Global.StepPlayerSpeed);
         }
         // The position is read before this frame's step, so the arrival is noticed one tick after
         // the object actually gets there.
-        if (this._tempPosition == vector)
+        if (this._tempPosition == target)
         {
             if (this.Moving != MoveDirection.None)
             {

@@ -109,10 +109,10 @@ public class Player : MonoBehaviour
 
     private void SpawnCube(Matrix pos, GameObject prefab)
     {
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector2(pos.x * Global.Step, pos.y * Global.Step), default(Quaternion));
-        gameObject.transform.parent = this.Game.transform;
-        Box box = gameObject.AddComponent<Box>();
-        box.Move = gameObject.AddComponent<Move>();
+        GameObject cube = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector2(pos.x * Global.Step, pos.y * Global.Step), default(Quaternion));
+        cube.transform.parent = this.Game.transform;
+        Box box = cube.AddComponent<Box>();
+        box.Move = cube.AddComponent<Move>();
         box.SpawnPos = pos.x;
         box.IsFall = true;
         box.Move.CurrentPosition = pos;
@@ -161,7 +161,7 @@ public class Player : MonoBehaviour
                 this.CurrentLook = direction;
                 break;
         }
-        Box box = Boxes.GetBox(this.Move.GetPosition(direction));
+        Box boxBody = Boxes.GetBox(this.Move.GetPosition(direction));
         // A side press made while the player is rising is stored in MoveAfter and played back when
         // the jump ends.
         if (this.Move.Moving == MoveDirection.Up)
@@ -173,8 +173,8 @@ public class Player : MonoBehaviour
         {
             return;
         }
-        Box box2 = Boxes.GetBox(this.Move.GetPosition(this.Move.GetPosition(MoveDirection.Up), direction));
-        if (this.CheckMoving(direction, box, box2))
+        Box boxHead = Boxes.GetBox(this.Move.GetPosition(this.Move.GetPosition(MoveDirection.Up), direction));
+        if (this.CheckMoving(direction, boxBody, boxHead))
         {
             this.Move.StartMove(direction, delegate
             {
@@ -183,7 +183,7 @@ public class Player : MonoBehaviour
 
             // A crate is only pushed when exactly one of the two cells is taken. If both are
             // taken, the player still moves, as CheckMoving allowed.
-            if (box != null || box2 != null)
+            if (boxBody != null || boxHead != null)
             {
                 if (Global.Ver == RestartVer.Original)
                 {
@@ -201,15 +201,15 @@ public class Player : MonoBehaviour
                 {
                     this._animator.Play("Push_" + direction);
                 }
-                if (box != null && box2 == null)
+                if (boxBody != null && boxHead == null)
                 {
-                    box.Move.StartMove(direction);
-                    box.IsFall = false;
+                    boxBody.Move.StartMove(direction);
+                    boxBody.IsFall = false;
                 }
-                if (box2 != null && box == null)
+                if (boxHead != null && boxBody == null)
                 {
-                    box2.Move.StartMove(direction);
-                    box2.IsFall = false;
+                    boxHead.Move.StartMove(direction);
+                    boxHead.IsFall = false;
                 }
             }
             else if (!this.AnimationNameEquals("Walk_" + direction))
@@ -241,7 +241,7 @@ public class Player : MonoBehaviour
         {
             return;
         }
-        bool flag = true;
+        bool hasHeadroom = true;
         // When the cell two rows up is taken, the jump is refused if that crate is less than 0.064
         // units (0.4 cells) above the top of the player's head, which sits 0.32 units (2 cells)
         // above its feet.
@@ -253,15 +253,15 @@ public class Player : MonoBehaviour
             Box box = Boxes.GetBox(position);
             if (box != null)
             {
-                float y = box.transform.position.y;
-                float num = base.transform.position.y + 0.32f;
-                if (y - num < 0.063999996f)
+                float crateBottom = box.transform.position.y;
+                float headTop = base.transform.position.y + 0.32f;
+                if (crateBottom - headTop < 0.063999996f)
                 {
-                    flag = false;
+                    hasHeadroom = false;
                 }
             }
         }
-        if (this.Move.IsCanNextMove(MoveDirection.Up) && flag && this.Move.Moving == MoveDirection.None)
+        if (this.Move.IsCanNextMove(MoveDirection.Up) && hasHeadroom && this.Move.Moving == MoveDirection.None)
         {
             this._animator.Play("Jump_" + this.CurrentLook);
             this.Gui.audio.PlayOneShot(this.Gui.SoundUp);
@@ -285,10 +285,10 @@ public class Player : MonoBehaviour
         {
             return;
         }
-        Box box = Boxes.GetBox(this.Move.GetPosition(MoveDirection.UpRight));
-        Box box2 = Boxes.GetBox(this.Move.GetPosition(this.Move.GetPosition(MoveDirection.Up), MoveDirection.UpRight));
+        Box boxBody = Boxes.GetBox(this.Move.GetPosition(MoveDirection.UpRight));
+        Box boxHead = Boxes.GetBox(this.Move.GetPosition(this.Move.GetPosition(MoveDirection.Up), MoveDirection.UpRight));
         // A diagonal jump needs both the diagonal move and the straight side move to be allowed.
-        if (this.Move.Moving == MoveDirection.None && this.CheckMoving(MoveDirection.UpRight, box, box2) && this.CheckMoving(MoveDirection.Right, box, box2))
+        if (this.Move.Moving == MoveDirection.None && this.CheckMoving(MoveDirection.UpRight, boxBody, boxHead) && this.CheckMoving(MoveDirection.Right, boxBody, boxHead))
         {
             this.CurrentLook = MoveDirection.Right;
             this._animator.Play("Jump_" + this.CurrentLook);
@@ -311,9 +311,9 @@ public class Player : MonoBehaviour
         {
             return;
         }
-        Box box = Boxes.GetBox(this.Move.GetPosition(MoveDirection.UpLeft));
-        Box box2 = Boxes.GetBox(this.Move.GetPosition(this.Move.GetPosition(MoveDirection.Up), MoveDirection.UpLeft));
-        if (this.Move.Moving == MoveDirection.None && this.CheckMoving(MoveDirection.UpLeft, box, box2) && this.CheckMoving(MoveDirection.Left, box, box2))
+        Box boxBody = Boxes.GetBox(this.Move.GetPosition(MoveDirection.UpLeft));
+        Box boxHead = Boxes.GetBox(this.Move.GetPosition(this.Move.GetPosition(MoveDirection.Up), MoveDirection.UpLeft));
+        if (this.Move.Moving == MoveDirection.None && this.CheckMoving(MoveDirection.UpLeft, boxBody, boxHead) && this.CheckMoving(MoveDirection.Left, boxBody, boxHead))
         {
             this.CurrentLook = MoveDirection.Left;
             this._animator.Play("Jump_" + this.CurrentLook);
