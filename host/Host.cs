@@ -177,7 +177,7 @@ public static class Host
         }
         var player = _panels["Game"].transform.Find("Player");
         Mark(rows, player.position, -1, 'P');
-        Mark(rows, player.position + new Vector3(0, 0.16f), -1, 'P');
+        Mark(rows, player.position + new Vector3(0, Global.Step), -1, 'P');
         for (int y = 7; y >= 0; y--)
             text.AppendLine((y == 7 ? "hooks" : y.ToString()).PadLeft(5) + " " + rows[y]);
         return text.ToString();
@@ -185,7 +185,7 @@ public static class Host
 
     private static void Mark(StringBuilder[] rows, Vector3 position, int row, char mark)
     {
-        int x = (int)Math.Round(position.x / 0.16f), y = row >= 0 ? row : (int)Math.Round(position.y / 0.16f);
+        int x = (int)Math.Round(position.x / Global.Step), y = row >= 0 ? row : (int)Math.Round(position.y / Global.Step);
         if (x >= 0 && x < 12 && y >= 0 && y < 7 + (row >= 0 ? 1 : 0))
             rows[y][x] = mark;
     }

@@ -35,7 +35,7 @@ public class MatchTests
             Play.Run("wait 1");
         var crate = hook.InstantiateBox;
         Assert.Contains(hook.FreeBoxPos.x, hook.AllColumns);
-        Assert.Equal(hook.FreeBoxPos.x * 0.16f, crate.transform.position.x);
+        Assert.Equal(hook.FreeBoxPos.x * Global.Step, crate.transform.position.x);
         Assert.Same(gui.Game.transform, crate.transform.parent);
         Assert.Contains(hook.FreeBoxPos.x, Boxes.FreeBoxes);
         for (int i = 0; i < 1000 && hook.InstantiateBox == crate; i++)
