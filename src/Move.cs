@@ -64,7 +64,7 @@ public class Move : MonoBehaviour
     public void CalcMove()
     {
         this._tempPosition = base.transform.position;
-        Vector2 target = new Vector2(this._nextPosition.x * Global.Step, this._nextPosition.y * Global.Step);
+        Vector2 target = this._nextPosition.ToVector2();
         if (this.Moving != MoveDirection.None)
         {
             base.transform.position = Vector2.MoveTowards(this._tempPosition, target, Time.deltaTime * Global.StepPlayerSpeed);

@@ -109,7 +109,7 @@ public class Player : MonoBehaviour
 
     private void SpawnCube(Matrix pos, GameObject prefab)
     {
-        GameObject cube = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector2(pos.x * Global.Step, pos.y * Global.Step), default(Quaternion));
+        GameObject cube = (GameObject)UnityEngine.Object.Instantiate(prefab, pos.ToVector2(), default(Quaternion));
         cube.transform.parent = this.Game.transform;
         Box box = cube.AddComponent<Box>();
         box.Move = cube.AddComponent<Move>();
